@@ -1,0 +1,44 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// 游戏引导1
+/// </summary>
+public class Guide1 : MonoBehaviour {
+
+    public Transform obj1;
+    public Transform obj2;
+    Vector3 pos;
+    void Start()
+    {
+        ShowGuide1();
+    }
+    void ShowGuide1()
+    {
+        if (obj1.gameObject.activeSelf)
+        {
+            DOVirtual.DelayedCall(0.4f, () =>
+            {
+                obj1.gameObject.SetActive(false);
+                obj2.gameObject.SetActive(true);
+                ShowGuide1();
+            });
+        }
+        if (obj2.gameObject.activeSelf)
+        {
+            DOVirtual.DelayedCall(0.4f, () =>
+            {
+                obj1.gameObject.SetActive(true);
+                obj2.gameObject.SetActive(false);
+                ShowGuide1();
+            });
+        }
+    }
+
+    public void Button_OnClick()
+    {
+        this.gameObject.SetActive(false);
+        UI.guidePanel.Hide();
+        Time.timeScale = 1;
+    }
+}
