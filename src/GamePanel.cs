@@ -144,6 +144,19 @@ public class GamePanel : Panel {
         AudioManager.PlaySound("click", false, true);
     }
 
+    /// <summary>
+    /// Shows the whole map; the next tap brings it back (Game.BackMap) before the race can start.
+    /// </summary>
+    public void ButtonLook_Click()
+    {
+        t = false;
+        look.GetComponent<Button>().enabled = false;
+        lookback.SetActive(true);
+        oa = game.openingAni;
+        oa.LookBack();
+        AudioManager.PlaySound("click", false, true);
+    }
+
     public void ButtonStore_Click()
     {
         Game.ClearStage();
@@ -186,7 +199,7 @@ public class GamePanel : Panel {
         int bike = UnityEngine.Random.Range(2, 10);
         if (Game.userData.bikeId == bike)
         {
-            bike += 1;
+            bike = bike < 9 ? bike + 1 : 2;
         }
         if (UI.failPanel.failNums %3==0 && UI.failPanel.failNums != 0)
         {
