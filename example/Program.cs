@@ -8,7 +8,6 @@ public static class Program
     public static void Main()
     {
         Scene.Load();
-        Host.Frame();
         Console.WriteLine("commands: click PATH | touch X Y SECONDS | tilt X | wait SECONDS | screen (screen 1920x1080)");
         Console.Write(Scene.Screen());
         string line;

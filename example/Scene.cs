@@ -271,6 +271,7 @@ public static class Scene
         box.textButton = Label("Text", box.objectButton.transform);
         box.objectSelected = Make("Selected", box.ContentTFM, typeof(Image));
         box.totalCoins = panel.totalCoins;
+        panel.bikeBox = box;
 
         panel.topup = Hidden(Make("Topup", t, typeof(Topup)));
         Transform bg = Make("bg", panel.topup.transform).transform;
@@ -368,7 +369,7 @@ public static class Scene
     public static bool Click(string path)
     {
         Host.Frame();
-        GameObject go = GameObject.Find(path);
+        GameObject go = Find(path);
         IPointerClickHandler[] handlers = go == null ? new IPointerClickHandler[0] : go.GetComponents<IPointerClickHandler>();
         foreach (IPointerClickHandler handler in handlers)
         {
@@ -388,6 +389,7 @@ public static class Scene
     /// <summary>The visible panels with their visible texts and images, the bikes, and where the camera looks.</summary>
     public static string Screen()
     {
+        Host.Frame();
         StringBuilder s = new StringBuilder();
         Transform ui = GameObject.Find("UI").transform;
         foreach (Transform panel in ui.GetComponentsInChildren<Transform>().Where(p => p.parent == ui))
@@ -415,5 +417,31 @@ public static class Scene
         return s.ToString();
     }
 
-    static string Path(Transform t, Transform top) => t == top ? "" : t.parent == top ? t.name : Path(t.parent, top) + "/" + t.name;
+    /// <summary>Names from the top; "#i" stands for the i-th child where siblings share a name (clones).</summary>
+    static string Path(Transform t, Transform top) => t == top ? "" : (t.parent == top ? "" : Path(t.parent, top) + "/") + Name(t);
+
+    static string Name(Transform t)
+    {
+        Transform parent = t.parent;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            if (parent.GetChild(i) != t && parent.GetChild(i).name == t.name)
+            {
+                return "#" + Enumerable.Range(0, parent.childCount).First(j => parent.GetChild(j) == t);
+            }
+        }
+        return t.name;
+    }
+
+    /// <summary>The active object at path, such as "UI/StorePanel/Scroll/Content/#3".</summary>
+    public static GameObject Find(string path)
+    {
+        string[] names = path.Split('/');
+        Transform t = GameObject.Find(names[0])?.transform;
+        foreach (string name in names.Skip(1))
+        {
+            t = t == null ? null : name.StartsWith("#") ? t.GetChild(int.Parse(name.Substring(1))) : t.Find(name);
+        }
+        return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
+    }
 }

@@ -26,7 +26,7 @@ public class StorePanel : Panel
     private int ad;
     void Start()
     {
-
+        LoadData();
     }
     private void Update()
     {
