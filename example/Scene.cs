@@ -104,7 +104,7 @@ public static class Scene
         sound.onValueChanged.AddListener(home.ToggleSound_Changed);
         home.signView = Hidden(Make("SignView", t));
         Label("Text", home.signView.transform, "登录奖励");
-        home.hint = Hidden(Make("Hint", t));
+        home.hint = Hidden(Make("Hint", t, typeof(Image)));
         home.tips = Hidden(Make("Tips", t, typeof(Image)));
     }
 
@@ -185,7 +185,12 @@ public static class Scene
         panel.look = Button("look", content, panel.ButtonLook_Click).gameObject;
         panel.lookback = Hidden(Make("lookback", content, typeof(Image)));
         panel.objTips = Make("Tips", content);
-        Label("Text", panel.objTips.transform, "点击屏幕开始");
+        TweenColor blink = Label("Text", panel.objTips.transform, "点击屏幕开始").gameObject.AddComponent<TweenColor>();
+        blink.beginColor = Color.white;
+        blink.endColor = new Color(1, 1, 1, 0);
+        blink.duration = 0.5f;
+        blink.loop = -1;
+        blink.loopType = LoopType.Yoyo;
         Transform store = Hidden(Make("titlestore", content)).transform;
         Picture("bikeimage", store);
         Label("bikename", store);
@@ -403,11 +408,18 @@ public static class Scene
                     s.AppendLine("  " + Path(t, panel) + ": " + text.text);
                 }
             }
-            string[] images = panel.GetComponentsInChildren<Transform>().Skip(1).Where(t => t.GetComponent<Image>() is Image i && i.enabled && t.GetComponent<Button>() == null).Select(t => Path(t, panel)).ToArray();
-            if (images.Length > 0)
+            string[] shown = panel.GetComponentsInChildren<Transform>().Skip(1)
+                .Where(t => t.GetComponent<Text>() == null && (t.GetComponent<Image>() is Image i && i.enabled || t.GetComponent<IPointerClickHandler>() != null))
+                .Select(t => Path(t, panel)).ToArray();
+            if (shown.Length > 0)
             {
-                s.AppendLine("  images: " + string.Join(", ", images));
+                s.AppendLine("  shown: " + string.Join(", ", shown));
             }
+        }
+        GameObject audio = GameObject.Find("AudioManager");
+        if (audio != null)
+        {
+            s.AppendLine("sound: " + string.Join(", ", audio.GetComponentsInChildren<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + (a.mute ? " (muted)" : ""))));
         }
         foreach (BikeController bike in UnityEngine.Object.FindObjectsOfType<BikeController>())
         {
