@@ -333,7 +333,7 @@ public static class Scene
             rider.transform.SetParent(bike.transform, false);
             TweenSprite ani = rider.AddComponent<TweenSprite>();
             ani.render = rider.AddComponent<SpriteRenderer>();
-            ani.sprites = new Sprite[2];
+            ani.sprites = new[] { new Sprite(), new Sprite() };
         }
 
         GameObject item = new GameObject("item", typeof(RectTransform));

@@ -54,6 +54,9 @@ public abstract class GameTest : IDisposable
         return UnityEngine.Object.FindObjectsOfType<GameController>()[0];
     }
 
+    /// <summary>The AudioSource that AudioManager plays a sound (or "Music") through.</summary>
+    protected static AudioSource Sound(string name) => GameObject.Find("AudioManager").transform.Find(name).GetComponent<AudioSource>();
+
     /// <summary>Holds a finger on the right half of the screen: the bike accelerates.</summary>
     protected static void Accelerate(float seconds) => Scene.Touch(1500, 300, seconds);
 }
