@@ -125,7 +125,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Tweens from the value the getter gives when the tween starts to endValue.</summary>
-        public static Tween To<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
+        internal static Tween To<T>(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
             T from = default(T);
             return Add(null, duration, () => from = getter(), t => setter(lerp(from, endValue, t)));
