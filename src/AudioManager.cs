@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class AudioManager
 {
-    const string MusicChild = "Music";
+    const string MUSIC_CHILD = "Music";
 
     static GameObject root;
     static string musicName;
@@ -80,7 +80,7 @@ public static class AudioManager
         AudioSource[] sources = Root.GetComponentsInChildren<AudioSource>(true);
         for (int i = 0; i < sources.Length; i++)
         {
-            if (sources[i].name != MusicChild && (name == null || sources[i].name == name))
+            if (sources[i].name != MUSIC_CHILD && (name == null || sources[i].name == name))
             {
                 sources[i].Stop();
             }
@@ -89,7 +89,7 @@ public static class AudioManager
 
     public static void PlayMusic(string name, bool loop)
     {
-        AudioSource source = GetSource(MusicChild, musicMute);
+        AudioSource source = GetSource(MUSIC_CHILD, musicMute);
         musicName = name;
         source.clip = Resources.Load<AudioClip>("Sound/" + name);
         source.loop = loop;
@@ -98,7 +98,7 @@ public static class AudioManager
 
     public static void StopMusic()
     {
-        GetSource(MusicChild, musicMute).Stop();
+        GetSource(MUSIC_CHILD, musicMute).Stop();
     }
 
     /// <summary>
@@ -115,7 +115,7 @@ public static class AudioManager
     public static void SetMusicMute(bool mute)
     {
         musicMute = mute;
-        GetSource(MusicChild, mute).mute = mute;
+        GetSource(MUSIC_CHILD, mute).mute = mute;
     }
 
     public static void SetSoundMute(bool mute)
@@ -124,7 +124,7 @@ public static class AudioManager
         AudioSource[] sources = Root.GetComponentsInChildren<AudioSource>(true);
         for (int i = 0; i < sources.Length; i++)
         {
-            if (sources[i].name != MusicChild)
+            if (sources[i].name != MUSIC_CHILD)
             {
                 sources[i].mute = mute;
             }

@@ -8,7 +8,7 @@ using UnityStandardAssets.ImageEffects;
 /// </summary>
 public class Game : MonoBehaviour
 {
-    const string UserDataKey = "userData";
+    const string USER_DATA_KEY = "userData";
 
     public static UserData userData;
 
@@ -16,9 +16,9 @@ public class Game : MonoBehaviour
 
     void Awake()
     {
-        if (PlayerPrefs.HasKey(UserDataKey))
+        if (PlayerPrefs.HasKey(USER_DATA_KEY))
         {
-            userData = JsonUtility.FromJson<UserData>(PlayerPrefs.GetString(UserDataKey));
+            userData = JsonUtility.FromJson<UserData>(PlayerPrefs.GetString(USER_DATA_KEY));
         }
         else
         {
@@ -28,7 +28,7 @@ public class Game : MonoBehaviour
 
     public static void SaveUserData()
     {
-        PlayerPrefs.SetString(UserDataKey, JsonUtility.ToJson(userData));
+        PlayerPrefs.SetString(USER_DATA_KEY, JsonUtility.ToJson(userData));
         PlayerPrefs.Save();
     }
 

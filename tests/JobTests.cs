@@ -280,11 +280,16 @@ public class JobTests : GameTest
     public void SoundsGoThroughAudioManagerAndMutingHolds()
     {
         Click("UI/HomePanel/ToggleSound");
-        GameController gc = OpenStage();
-        Assert.True(Sound("click").isPlaying && Sound("engine").isPlaying && Sound("Music").isPlaying);
+        Assert.True(Sound("click").isPlaying);
+        OpenStage();
+        Assert.False(Sound("click").isPlaying);
+        Assert.True(Sound("engine").isPlaying && Sound("Music").isPlaying);
         Assert.True(Sound("engine").mute && Sound("Music").mute);
-        Accelerate(7);
+        Accelerate(6.2f);
         Assert.True(Sound("victory").isPlaying && Sound("star").isPlaying && Sound("star").mute);
+        Assert.False(Sound("engine").isPlaying || Sound("Music").isPlaying);
+        Host.Run(2);
+        Assert.False(Sound("victory").isPlaying || Sound("star").isPlaying);
     }
 
     [Fact]

@@ -135,7 +135,7 @@ namespace DG.Tweening
             To(getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * t));
 
         public static Tween To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            To(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t);
+            To(getter, setter, endValue, duration, Vector3.Lerp);
 
         internal static Tween To<T>(object target, DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp)
         {
@@ -144,15 +144,12 @@ namespace DG.Tweening
             return tween;
         }
 
-        internal static int Kill(object target)
+        internal static void Kill(object target)
         {
-            int killed = 0;
-            foreach (Tween tween in tweens.Where(t => t.target == target && !t.killed))
+            foreach (Tween tween in tweens.Where(t => t.target == target))
             {
                 tween.killed = true;
-                killed++;
             }
-            return killed;
         }
 
         internal static void Tick()
@@ -183,13 +180,11 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration) =>
-            DOTween.To(target, () => target.position, v => target.position = v, endValue, duration, Lerp);
+            DOTween.To(target, () => target.position, v => target.position = v, endValue, duration, Vector3.Lerp);
 
         public static Tween DOScale(this Transform target, Vector3 endValue, float duration) =>
-            DOTween.To(target, () => target.localScale, v => target.localScale = v, endValue, duration, Lerp);
+            DOTween.To(target, () => target.localScale, v => target.localScale = v, endValue, duration, Vector3.Lerp);
 
         public static Tween DOScale(this Transform target, float endValue, float duration) =>
             target.DOScale(new Vector3(endValue, endValue, endValue), duration);
@@ -206,6 +201,6 @@ namespace DG.Tweening
         public static Tween DOColor(this Graphic target, Color endValue, float duration) =>
             DOTween.To(target, () => target.color, v => target.color = v, endValue, duration, Color.Lerp);
 
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+        public static void DOKill(this Component target) => DOTween.Kill(target);
     }
 }

@@ -18,6 +18,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static float fixedTime;
         internal static int frameCount;
+        internal static float realTime;
 
         /// <summary>The first finger on the screen, in pixels from the bottom left; null when none.</summary>
         public static Vector2? touch;
@@ -26,8 +27,7 @@ namespace UnityEngine
         /// <summary>Registers an asset (a prefab) that Resources.Load finds under path; it leaves the scene.</summary>
         public static void Register(string path, Object asset)
         {
-            GameObject go = asset as GameObject ?? (asset as Component)?.gameObject;
-            if (go != null)
+            if (asset is GameObject go)
             {
                 roots.Remove(go);
             }
@@ -40,6 +40,7 @@ namespace UnityEngine
         public static void Frame(float dt = 0.02f)
         {
             frameCount++;
+            realTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Broadcast(null);
@@ -97,7 +98,7 @@ namespace UnityEngine
             touching.Clear();
             DG.Tweening.DOTween.Reset();
             Time.timeScale = 1;
-            Time.time = fixedTime = 0;
+            Time.time = fixedTime = realTime = 0;
             touch = null;
             acceleration = Vector3.zero;
         }
@@ -208,7 +209,7 @@ namespace UnityEngine
     {
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static float timeScale { get; set; } = 1;
     }
 
@@ -239,13 +240,17 @@ namespace UnityEngine
     {
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        /// <summary>A registered asset, or a text file under the output's Resources/ folder; null when missing.</summary>
+        /// <summary>A registered asset, a blank placeholder sound, or a text file under the output's Resources/ folder; null when missing.</summary>
         public static Object Load(string path, Type type)
         {
             Object asset = Host.Asset(path);
             if (asset != null)
             {
                 return type.IsInstanceOfType(asset) ? asset : (asset as GameObject)?.GetComponent(type);
+            }
+            if (type == typeof(AudioClip))
+            {
+                return new AudioClip { name = Path.GetFileName(path) };
             }
             string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
             string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;

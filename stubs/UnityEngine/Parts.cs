@@ -38,18 +38,23 @@ namespace UnityEngine
         public static Shader Find(string name) => null;
     }
 
+    /// <summary>Sounds are missing art: every clip is a blank placeholder of one second.</summary>
     public class AudioClip : Object
     {
+        internal float length = 1;
     }
 
+    /// <summary>With no clip it plays nothing; unless it loops, it stops when its clip has run (in real time: audio ignores timeScale).</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public bool loop;
         public bool mute;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        bool playing;
+        float startTime;
+        public bool isPlaying => playing && clip != null && (loop || Host.realTime - startTime < clip.length);
+        public void Play() { playing = true; startTime = Host.realTime; }
+        public void Stop() { playing = false; }
     }
 
     public abstract class Collider2D : Behaviour

@@ -145,6 +145,6 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Rect rect => new Rect(sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect(sizeDelta.x);
     }
 }
