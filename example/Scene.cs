@@ -50,6 +50,10 @@ public static class Scene
         BuildMessage(ui.transform);
         GuidePanel guide = Make("GuidePanel", ui.transform, typeof(GuidePanel)).GetComponent<GuidePanel>();
         guide.buttonOK = Button("ButtonOK", guide.transform, null);
+        Guide1 hint = Make("Guide1", guide.transform, typeof(Guide1)).GetComponent<Guide1>();
+        hint.obj1 = Picture("obj1", hint.transform).transform;
+        hint.obj2 = Hidden(Picture("obj2", hint.transform).gameObject).transform;
+        Button("Button", hint.transform, hint.Button_OnClick);
         ui.SetActive(true);
     }
 
@@ -303,7 +307,8 @@ public static class Scene
         Button("ButtonClose", t, panel.CloseButton);
     }
 
-    // Bike tuning, wheel places and road from the physics' sample stage.
+    // Bike 1's tuning, wheel places and road from the physics' sample stage; the other bikes' power
+    // and acceleration follow their store rows in proportion to bike 1's.
     const float MaxPower = 6, MaxAcceleration = 4, MaxBreaking = 6, C = 10;
     static readonly Vector2 ChassisOffset = new Vector2(0, 0.6f);
     static readonly Vector3 FrontWheel = new Vector3(0.5f, 0.25f, 0), BackWheel = new Vector3(-0.5f, 0.25f, 0);
@@ -312,13 +317,14 @@ public static class Scene
     /// <summary>The prefabs Resources.Load asks for: a bike per store row, the leaderboard row, a stage per stage id.</summary>
     static void RegisterPrefabs()
     {
+        StoreRow bike1 = TableManager.StoreTable.GetRow(1);
         foreach (StoreRow row in TableManager.StoreTable.GetRows())
         {
             GameObject bike = new GameObject(row.Prefab);
             Host.Register("Prefab/" + row.Prefab, bike);
             BikeController ctrl = bike.AddComponent<BikeController>();
-            ctrl.maxPower = MaxPower;
-            ctrl.maxAcceleration = MaxAcceleration;
+            ctrl.maxPower = MaxPower * row.MaxSpeed / bike1.MaxSpeed;
+            ctrl.maxAcceleration = MaxAcceleration * row.AccSpeed / bike1.AccSpeed;
             ctrl.maxBreaking = MaxBreaking;
             ctrl.c = C;
             ctrl.bodyTFM = bike.transform;

@@ -130,7 +130,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void GuideShowsAtThreeAndAHalfSecondsOnStageOneAndClosesAfterTwo()
+    public void GuideShowsAtThreeAndAHalfSecondsOnStageOneBlinksItsHintAndCloses()
     {
         Click("UI/HomePanel/ButtonStart");
         Click("UI/ClassifyPanel/Content/Classify1");
@@ -140,8 +140,15 @@ public class JobTests : GameTest
         Host.Run(0.2f);
         Click("UI/GuidePanel/ButtonOK");
         Assert.True(Shown("UI/GuidePanel"));
-        Host.Run(2);
+        Assert.True(Shown("UI/GuidePanel/Guide1/obj1") && !Shown("UI/GuidePanel/Guide1/obj2"));
+        Host.Run(0.45f);
+        Assert.True(Shown("UI/GuidePanel/Guide1/obj2") && !Shown("UI/GuidePanel/Guide1/obj1"));
+        Host.Run(1.6f);
         Click("UI/GuidePanel/ButtonOK");
+        Assert.False(Shown("UI/GuidePanel"));
+        Click("UI/GamePanel/Content/ButtonRestart");
+        Host.Run(3.6f);
+        Click("UI/GuidePanel/Guide1/Button");
         Assert.False(Shown("UI/GuidePanel"));
     }
 
