@@ -55,13 +55,20 @@ public class FailPanel : Panel
         overTimeText.gameObject.SetActive(true);
 	}
 
+    // The store icon blinks on one chain of delayed calls; a new show kills the old chain.
+    Tween storeBlink;
+
     private void SetUI()
     {
+        if (storeBlink != null)
+        {
+            storeBlink.Kill();
+        }
         Image ig=transform.Find("ImageFrame/store/Image").GetComponent<Image>();
         ig.gameObject.SetActive(true);
-        DOVirtual.DelayedCall(0.5f, () => {
+        storeBlink = DOVirtual.DelayedCall(0.5f, () => {
             ig.gameObject.SetActive(false);
-            DOVirtual.DelayedCall(0.5f, () => {
+            storeBlink = DOVirtual.DelayedCall(0.5f, () => {
                 SetUI();
             });
         });

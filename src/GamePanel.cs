@@ -102,7 +102,7 @@ public class GamePanel : Panel {
         {
             if (Input.GetTouch(0).position.y < Screen.height * 0.8f)
             {
-                if (!t)
+                if (!t && lookback.activeSelf)
                 {
                     g.BackMap();
                     DOVirtual.DelayedCall(2, () => {

@@ -9,6 +9,7 @@ public class Guide1 : MonoBehaviour {
     public Transform obj1;
     public Transform obj2;
     Vector3 pos;
+    Tween blink;
     void Start()
     {
         ShowGuide1();
@@ -17,7 +18,7 @@ public class Guide1 : MonoBehaviour {
     {
         if (obj1.gameObject.activeSelf)
         {
-            DOVirtual.DelayedCall(0.4f, () =>
+            blink = DOVirtual.DelayedCall(0.4f, () =>
             {
                 obj1.gameObject.SetActive(false);
                 obj2.gameObject.SetActive(true);
@@ -26,7 +27,7 @@ public class Guide1 : MonoBehaviour {
         }
         if (obj2.gameObject.activeSelf)
         {
-            DOVirtual.DelayedCall(0.4f, () =>
+            blink = DOVirtual.DelayedCall(0.4f, () =>
             {
                 obj1.gameObject.SetActive(true);
                 obj2.gameObject.SetActive(false);
@@ -35,8 +36,14 @@ public class Guide1 : MonoBehaviour {
         }
     }
 
+    void OnDestroy()
+    {
+        blink.Kill();
+    }
+
     public void Button_OnClick()
     {
+        blink.Kill();
         this.gameObject.SetActive(false);
         UI.guidePanel.Hide();
         Time.timeScale = 1;

@@ -76,8 +76,8 @@ public class HomePanel : Panel
     public void ButtonOther_Click()
     {
         hint.SetActive(true);
-        // Each click starts another 2s timer, so a second click within 2s gets its hint hidden
-        // early by the first timer.
+        // A second click within 2s restarts the 2s timer.
+        StopCoroutine("CloseHint");
         StartCoroutine("CloseHint");
     }
     IEnumerator CloseHint()

@@ -40,7 +40,7 @@ public class NewResult : MonoBehaviour
             }
             else
             {
-                // one makes the pulse start only once per component lifetime; it is never reset.
+                // one keeps a single pulse running; it is reset when the pulse stops.
                 if (one == 0)
                 {
                     for (int i = 0; i < boxs.Length; i++)
@@ -56,8 +56,8 @@ public class NewResult : MonoBehaviour
     }
 
     /// <summary>
-    /// Scales box i up over 1.5 s and back over 1.5 s, then repeats while the award view stays
-    /// hidden.
+    /// Scales box i up over 1.5 s and back over 1.5 s, then repeats while this view is shown and
+    /// the award view stays hidden.
     /// </summary>
     public void SetSuofang(int i)
     {       
@@ -65,9 +65,13 @@ public class NewResult : MonoBehaviour
                     DOVirtual.DelayedCall(1.5f, () => {
                         boxs[i].DOScale(Vector3.one, 1.5f);
                         DOVirtual.DelayedCall(1.5f, () => {
-                            if (!transform.Find("award").gameObject.activeSelf)
+                            if (this != null && gameObject.activeInHierarchy && !transform.Find("award").gameObject.activeSelf)
                             {
                                 SetSuofang(i);
+                            }
+                            else
+                            {
+                                one = 0;
                             }
                             });
                         });       

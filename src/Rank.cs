@@ -14,10 +14,10 @@ public class Rank : MonoBehaviour
     GameController gc = new GameController();
     public void InitItem(int amount,float selfTime)
     {
-        // Old rows are only detached here, not destroyed; CleanItem destroys them.
         for (int i=0;i<items.Count;i++)
         {
             items[i].transform.SetParent(null);
+            UnityEngine.Object.Destroy(items[i].gameObject);
         }
         items.Clear();
         Debug.Log("清理");

@@ -43,7 +43,7 @@ public class TweenSprite : MonoBehaviour
 
     public void Resume()
     {
-        if (this.m_Tween == null)
+        if (this.m_Tween == null || !this.m_Tween.IsActive())
         {
             Play();
         }

@@ -90,6 +90,7 @@ public class WinPanel : Panel
         stars[1].enabled = (star > 1);
         stars[2].enabled = (star > 2);
         transform.Find("ImageFrame/Text").gameObject.SetActive(true);
+        newresult.SetActive(false);
         switch (star)
         {
             case 1:

@@ -148,8 +148,12 @@ public class JobTests : GameTest
         Assert.False(Shown("UI/GuidePanel"));
         Click("UI/GamePanel/Content/ButtonRestart");
         Host.Run(3.6f);
+        Transform hint = Scene.Find("UI/GuidePanel/Guide1").transform;
         Click("UI/GuidePanel/Guide1/Button");
         Assert.False(Shown("UI/GuidePanel"));
+        bool first = hint.Find("obj1").gameObject.activeSelf;
+        Host.Run(0.5f);
+        Assert.Equal(first, hint.Find("obj1").gameObject.activeSelf);
     }
 
     [Fact]
@@ -178,13 +182,26 @@ public class JobTests : GameTest
     {
         OpenStage();
         Accelerate(7);
+        Transform box = Scene.Find("UI/WinPanel/NewResult/Box1").transform;
+        Click("UI/WinPanel/ButtonBack");
+        Host.Run(3);
+        for (int i = 0; i < 6; i++)
+        {
+            Host.Run(0.5f);
+            Assert.Equal(1, box.localScale.x);
+        }
+        Click(Cells + "Cell1");
+        Host.Run(6);
+        Click("UI/GuidePanel/ButtonOK");
+        Accelerate(7);
+        Assert.Contains(Enumerable.Range(0, 6).Select(i => { Host.Run(0.5f); return box.localScale.x; }), x => x > 1);
         Click("UI/WinPanel/NewResult/Box1");
-        int coins = Game.userData.coins - 30;
+        int coins = Game.userData.coins - 45;
         Assert.InRange(coins, 10, 30);
         Assert.Equal("X" + coins, Text("UI/WinPanel/NewResult/award/Coins"));
-        Assert.Equal((30 + coins).ToString(), Text("UI/WinPanel/Coins"));
+        Assert.Equal((45 + coins).ToString(), Text("UI/WinPanel/Coins"));
         Restart();
-        Assert.Equal(30 + coins, Game.userData.coins);
+        Assert.Equal(45 + coins, Game.userData.coins);
     }
 
     [Fact]
@@ -194,10 +211,23 @@ public class JobTests : GameTest
         Host.acceleration = new Vector3(-1, 0, 0);
         Accelerate(2);
         Assert.True(Shown("UI/FailPanel"));
+        Host.Run(0.25f);
+        Click("UI/FailPanel/ImageFrame/ButtonRestart");
+        Host.Run(6);
+        Click("UI/GuidePanel/ButtonOK");
+        while (!Shown("UI/FailPanel"))
+        {
+            Accelerate(0.02f);
+        }
+        for (int i = 0; i < 10; i++)
+        {
+            Host.Run(i == 0 ? 0.05f : 0.1f);
+            Assert.Equal(i < 5, Shown("UI/FailPanel/ImageFrame/store/Image"));
+        }
         Assert.NotEqual("", Text("UI/FailPanel/ImageFrame/Tip"));
-        Host.Run(9.5f);
+        Host.Run(8.9f);
         Assert.True(Shown("UI/FailPanel"));
-        Host.Run(0.6f);
+        Host.Run(0.2f);
         Assert.True(Shown("UI/StagePanel"));
         Assert.Empty(Object.FindObjectsOfType<GameController>());
     }

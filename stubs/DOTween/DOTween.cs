@@ -46,6 +46,7 @@ namespace DG.Tweening
         public void Pause() { playing = false; }
         public void Play() { playing = true; }
         public bool IsPlaying() => playing && !killed;
+        public bool IsActive() => !killed;
 
         internal void Advance(float dt)
         {
