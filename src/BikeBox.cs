@@ -153,7 +153,7 @@ public class BikeBox :MonoBehaviour
             if (UI.storePanel.id == 0)
             {
                 UI.HideAllPanel();
-                UI.calssifyPanel.Show();
+                UI.classifyPanel.Show();
             }
             else if (UI.storePanel.id == Game.userData.stageId * 2)
             {

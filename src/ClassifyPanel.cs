@@ -75,7 +75,7 @@ public class ClassifyPanel : Panel
 
     public void ShowPanel()
     {
-        lockobjs[UI.calssifyPanel.type - 1].gameObject.SetActive(false);
+        lockobjs[UI.classifyPanel.type - 1].gameObject.SetActive(false);
         UI.HideAllPanel();
         UI.stagePanel.LoadData();
         UI.stagePanel.Show();

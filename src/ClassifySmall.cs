@@ -15,7 +15,7 @@ public class ClassifySmall : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        UI.calssifyPanel.UnlockNum[type - 1] = unlock;
+        UI.classifyPanel.UnlockNum[type - 1] = unlock;
         if (Game.userData.TotalStar >= unlock)
         {                    
             transform.Find("lock").gameObject.SetActive(false);
@@ -52,14 +52,14 @@ public class ClassifySmall : MonoBehaviour
 
     public void ButtonTypeLock_Click()
     {
-        UI.calssifyPanel.type = type;
-        UI.calssifyPanel.typeText = title.text;
+        UI.classifyPanel.type = type;
+        UI.classifyPanel.typeText = title.text;
         stageTypeText.text = title.text;
         if (!Game.userData.IsTypeUnLocked(type))
         {            
             if (Game.userData.TotalStar >= unlock)
             {
-                UI.calssifyPanel.ShowPanel();
+                UI.classifyPanel.ShowPanel();
             }
             else
             {
@@ -70,7 +70,7 @@ public class ClassifySmall : MonoBehaviour
         }
         else
         {
-            UI.calssifyPanel.ShowPanel();
+            UI.classifyPanel.ShowPanel();
         }
         AudioManager.PlaySound("click", false, true);
     }

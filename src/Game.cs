@@ -78,7 +78,7 @@ public class Game : MonoBehaviour
         UI.gamePanel.lookback.SetActive(false);
         DOVirtual.DelayedCall(2, () =>
         {
-            UI.gamePanel.t = true;
+            UI.gamePanel.canStart = true;
         });
     }
 }

@@ -17,12 +17,12 @@ public class GamePanel : Panel {
     public LongPressButton buttonLeft;
     public LongPressButton buttonRight;
     bool isInit;
-    OpeningAni oa;
+    OpeningAni openingAni;
     public GameObject look;
 
     public GameObject lookback;
     public GameObject storeBtn;
-    public bool t;
+    public bool canStart;
     Game g = new Game();
 
     private void Start()
@@ -102,14 +102,14 @@ public class GamePanel : Panel {
         {
             if (Input.GetTouch(0).position.y < Screen.height * 0.8f)
             {
-                if (!t && lookback.activeSelf)
+                if (!canStart && lookback.activeSelf)
                 {
                     g.BackMap();
                     DOVirtual.DelayedCall(2, () => {
                         transform.Find("Content/look").GetComponent<Button>().enabled = true;
                     });
                 }
-                if (t)
+                if (canStart)
                 {
                     look.SetActive(false);
                     lookback.SetActive(false);
@@ -149,11 +149,11 @@ public class GamePanel : Panel {
     /// </summary>
     public void ButtonLook_Click()
     {
-        t = false;
+        canStart = false;
         look.GetComponent<Button>().enabled = false;
         lookback.SetActive(true);
-        oa = game.openingAni;
-        oa.LookBack();
+        openingAni = game.openingAni;
+        openingAni.LookBack();
         AudioManager.PlaySound("click", false, true);
     }
 
@@ -180,7 +180,7 @@ public class GamePanel : Panel {
         {
             stage = 8;
         }
-        transform.Find("Content/ImageTimer/stageText").GetComponent<Text>().text = UI.calssifyPanel.typeText + "-" + stage;
+        transform.Find("Content/ImageTimer/stageText").GetComponent<Text>().text = UI.classifyPanel.typeText + "-" + stage;
 
        transform.GetChild(0).gameObject.SetActive(true);
     }
@@ -216,7 +216,7 @@ public class GamePanel : Panel {
             transform.Find("Content/titlestore").gameObject.SetActive(false);
         }
 
-        t = true;
+        canStart = true;
         textTimer.text = "0.00";
         isInit = false;
         objTips.SetActive(true);

@@ -42,13 +42,13 @@ public class HomePanel : Panel
     public void ButtonStart_Click()
     {
         UI.HideAllPanel();
-        UI.calssifyPanel.Show();
+        UI.classifyPanel.Show();
         AudioManager.PlaySound("click");
     }
 
     public void Quit()
     {
-        SDK.QuiteGame();
+        SDK.QuitGame();
     }
     public void ButtonSign_Click()
     {

@@ -13,7 +13,7 @@ public class NewResult : MonoBehaviour
     public Text coinText;
     public Transform[] boxs;
     int coin;
-    int one;
+    int pulseRunning;
 
 
     public void ButtonOclick()
@@ -40,14 +40,14 @@ public class NewResult : MonoBehaviour
             }
             else
             {
-                // one keeps a single pulse running; it is reset when the pulse stops.
-                if (one == 0)
+                // pulseRunning is 1 while a pulse runs, so only one runs; it is reset when the pulse stops.
+                if (pulseRunning == 0)
                 {
                     for (int i = 0; i < boxs.Length; i++)
                     {
                         SetSuofang(i);
                     }
-                    one = 1;
+                    pulseRunning = 1;
                 }
             }
         }
@@ -71,7 +71,7 @@ public class NewResult : MonoBehaviour
                             }
                             else
                             {
-                                one = 0;
+                                pulseRunning = 0;
                             }
                             });
                         });       

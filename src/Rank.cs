@@ -10,7 +10,7 @@ public class Rank : MonoBehaviour
 {
     Transform itemParent;
     List<Item> items = new List<Item>();
-    Item itemf;
+    Item itemPrefab;
     GameController gc = new GameController();
     public void InitItem(int amount,float selfTime)
     {
@@ -21,13 +21,13 @@ public class Rank : MonoBehaviour
         }
         items.Clear();
         Debug.Log("清理");
-        itemf = Resources.Load("item", typeof(Item)) as Item;
+        itemPrefab = Resources.Load("item", typeof(Item)) as Item;
         itemParent = GameObject.FindGameObjectWithTag("ItemParent").transform;
         // Creates amount - 1 rows; row 0 is the player, each later row is the previous time plus
         // or minus up to 0.5 s.
         for (int i=0;i<amount-1;i++)
         {
-            Item itemInst = Instantiate(itemf) as Item;
+            Item itemInst = Instantiate(itemPrefab) as Item;
             items.Add(itemInst);
             if (i>=1)
             {

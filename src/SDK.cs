@@ -84,8 +84,8 @@ public class SDK : MonoBehaviour {
                 Game.userData.coins += 18888;
                 break;
             case "7":
-                Game.userData.AddUnlockType(UI.calssifyPanel.type);
-                UI.calssifyPanel.ShowPanel();
+                Game.userData.AddUnlockType(UI.classifyPanel.type);
+                UI.classifyPanel.ShowPanel();
                 break;
             default: break;
         }
@@ -98,7 +98,7 @@ public class SDK : MonoBehaviour {
     /// <summary>
     /// 退出游戏
     /// </summary>
-    public static void QuiteGame()
+    public static void QuitGame()
     {
         if (Application.platform == RuntimePlatform.Android)
         {

@@ -29,7 +29,7 @@ public class SpringShockAbsorber
     /// 100, d 1 and separation 1.2 give 20. Two bodies at the same point divide by zero. The result
     /// is a shared scratch vector.
     /// </summary>
-    private Vector2D CalulateForce(Body2D b1, Body2D b2)
+    private Vector2D CalculateForce(Body2D b1, Body2D b2)
     {
         this.auxDeltaPos.Set(b2.position).Sub(b1.position);
         this.auxDeltaPos_Eq.Set(this.auxDeltaPos)
@@ -54,7 +54,7 @@ public class SpringShockAbsorber
     /// </summary>
     public float Apply(Body2D b1, Body2D b2, float dt)
     {
-        this.auxForce.Set(this.CalulateForce(b1, b2));
+        this.auxForce.Set(this.CalculateForce(b1, b2));
 
         b2.ApplyForce(this.auxForce, dt);
         this.auxForce.Mult(-1);
@@ -69,10 +69,10 @@ public class SpringShockAbsorber
     public float Apply(Body2D dynamicBody, Body2D fixedBody, Vector2D fixedBodyNormal,
         float dt)
     {
-        this.auxForce.Set(this.CalulateForce(dynamicBody, fixedBody));
+        this.auxForce.Set(this.CalculateForce(dynamicBody, fixedBody));
         float magnitudeBack = this.auxForce.Magnitude();
         this.auxForce.Projection_MemoryOptimized(fixedBodyNormal, this.auxProjection)
-            .Mult(-1); ;
+            .Mult(-1);
         dynamicBody.ApplyForce(this.auxForce, dt);
 
         // This is the magnitude before projecting onto the normal.

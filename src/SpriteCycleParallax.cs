@@ -10,12 +10,12 @@ public class SpriteCycleParallax : MonoBehaviour
     public Transform target;
     public Vector2 factor;
 
-    SpriteCycle spriteCicle;
+    SpriteCycle spriteCycle;
 
     // Use this for initialization
     void Awake()
     {
-        spriteCicle = GetComponent<SpriteCycle>();
+        spriteCycle = GetComponent<SpriteCycle>();
     }
 
     void Start()
@@ -29,9 +29,9 @@ public class SpriteCycleParallax : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (target && spriteCicle)
+        if (target && spriteCycle)
         {
-            spriteCicle.position = target.position.x * factor.x;
+            spriteCycle.position = target.position.x * factor.x;
             Vector3 pos = transform.localPosition;
             pos.y = target.position.y * factor.y;
             transform.localPosition = pos;

@@ -23,7 +23,7 @@ public class StagePanel : Panel
     public void ButtonBack_Click()
     {
         UI.HideAllPanel();
-        UI.calssifyPanel.Show();
+        UI.classifyPanel.Show();
         AudioManager.PlaySound("click");
     }
     /// <summary>
@@ -71,9 +71,9 @@ public class StagePanel : Panel
     }
     public void LoadData()
     {
-        StageRow[] roww = TableManager.StageTable.GetRows();
+        StageRow[] rows = TableManager.StageTable.GetRows();
         // An empty table returns early, leaving the cells as they were.
-        if (roww.Length == 0)
+        if (rows.Length == 0)
         {
             return;
         }
@@ -81,10 +81,10 @@ public class StagePanel : Panel
         UserData userData = Game.userData;
         StageCell[] cells = page.cells;
         int j = 0;
-        for (int i = 0; i < roww.Length; ++i)
+        for (int i = 0; i < rows.Length; ++i)
         {
             // Only rows of the selected category fill cells, in table order.
-            if(roww[i].Genre == UI.calssifyPanel.type)
+            if(rows[i].Genre == UI.classifyPanel.type)
             {
                 if (j == cells.Length)
                 {
@@ -94,7 +94,7 @@ public class StagePanel : Panel
                     j = 0;
                 }
 
-                StageRow row = roww[i];
+                StageRow row = rows[i];
                 StageCell cell = cells[j];
 
                 int star = userData.StageStar(row.Id);

@@ -23,7 +23,7 @@ public class StorePanel : Panel
     /// Latch so OnFocus fires once when the ray starts hitting a card, and again only after the ray
     /// has missed at least once.
     /// </summary>
-    private int ad;
+    private int focusLatch;
     void Start()
     {
         LoadData();
@@ -37,17 +37,17 @@ public class StorePanel : Panel
 
             if (hit.collider != null)
             {
-                if (ad==0)
+                if (focusLatch==0)
                 {
                     // The hit collider is expected to be a child of a BikeBox object.
                     hit.transform.parent.GetComponent<BikeBox>().OnFocus();
-                    ad++;
+                    focusLatch++;
                 }
             }
         }
-        else if (ad!=0)
+        else if (focusLatch!=0)
         {
-            ad = 0;
+            focusLatch = 0;
         }
         // Reward flag set from the SDK side; it is handled once per frame here and cleared so the
         // 30 coins are granted only once per set.
@@ -86,7 +86,7 @@ public class StorePanel : Panel
     public void ButtonStage_Click()
     {
         UI.HideAllPanel();
-        UI.calssifyPanel.Show();
+        UI.classifyPanel.Show();
         AudioManager.PlaySound("click");
 
     }

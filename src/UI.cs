@@ -15,7 +15,7 @@ public class UI : MonoBehaviour
     public static PausePanel pausePanel;
     public static MessagePanel messagePanel;
     public static GuidePanel guidePanel;
-    public static ClassifyPanel calssifyPanel;
+    public static ClassifyPanel classifyPanel;
 
     /// <summary>
     /// Panels are found with inactive ones included, since they start hidden; each panel type must
@@ -33,7 +33,7 @@ public class UI : MonoBehaviour
         failPanel = GetComponentInChildren<FailPanel>(true);
         pausePanel = GetComponentInChildren<PausePanel>(true);
         messagePanel = GetComponentInChildren<MessagePanel>(true);
-        calssifyPanel = GetComponentInChildren<ClassifyPanel>(true);
+        classifyPanel = GetComponentInChildren<ClassifyPanel>(true);
 
         // Everything is hidden first so that only the home panel is visible at start.
         HideAllPanel();
@@ -51,7 +51,7 @@ public class UI : MonoBehaviour
         failPanel.Hide();
         pausePanel.Hide();
         messagePanel.Hide();
-        calssifyPanel.Hide();
+        classifyPanel.Hide();
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class UI : MonoBehaviour
         Destroy(failPanel.gameObject);
         Destroy(pausePanel.gameObject);
         Destroy(messagePanel.gameObject);
-        Destroy(calssifyPanel.gameObject);
+        Destroy(classifyPanel.gameObject);
 
         homePanel = null;
         stagePanel = null;
@@ -78,6 +78,6 @@ public class UI : MonoBehaviour
         failPanel = null;
         pausePanel = null;
         messagePanel = null;
-        calssifyPanel = null;
+        classifyPanel = null;
     }
 }

@@ -44,8 +44,8 @@ public class WinPanel : Panel
         UI.HideAllPanel();
         // Every eighth stage (stageId divisible by 8) goes back to the stage list instead of
         // loading the next stage.
-        float mutiple = Game.userData.stageId/8f;
-        if (mutiple%1==0)
+        float multiple = Game.userData.stageId/8f;
+        if (multiple%1==0)
         {
             UI.stagePanel.Show();
         }

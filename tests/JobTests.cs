@@ -58,7 +58,7 @@ public class JobTests : GameTest
         Assert.False(Game.userData.IsTypeUnLocked(2));
         Click("UI/ClassifyPanel/ButtonHigh");
         Host.Run(0.6f);
-        Assert.Equal(-4200, UI.calssifyPanel.content.localPosition.x, 1);
+        Assert.Equal(-4200, UI.classifyPanel.content.localPosition.x, 1);
         Click("UI/ClassifyPanel/Content/Classify1");
         Assert.True(Shown("UI/StagePanel"));
         Click("UI/StagePanel/ButtonBack");
