@@ -76,7 +76,7 @@ public class GameController : MonoBehaviour
                 break;
         }
 
-        GameObject bikeObj = (GameObject)Instantiate(Resources.Load<GameObject>(string.Format("Prefab/{0}", storeRow.Prefab)));
+        GameObject bikeObj = Instantiate(Resources.Load<GameObject>(string.Format("Prefab/{0}", storeRow.Prefab)));
         bikeObj.transform.SetParent(startPoint);
 
         // A vertical offset for each bike id seats that prefab on the start point. The z of -0.1
@@ -499,7 +499,7 @@ public class GameController : MonoBehaviour
                         this.frontWheelTouchingGround = true;
                     }
 
-                    float isGrabbing = this.bike.CollideChassisToBoard(board, dt);
+                    this.bike.CollideChassisToBoard(board, dt);
                 }
             }
 

@@ -174,8 +174,7 @@ public class GamePanel : Panel {
     {
 
         textTimer.text = "0.00";
-        int stage = 0;
-        stage = Game.userData.stageId % 8;
+        int stage = Game.userData.stageId % 8;
         if (Game.userData.stageId%8==0)
         {
             stage = 8;

@@ -27,7 +27,7 @@ public class Rank : MonoBehaviour
         // or minus up to 0.5 s.
         for (int i=0;i<amount-1;i++)
         {
-            Item itemInst = Instantiate(itemPrefab) as Item;
+            Item itemInst = Instantiate(itemPrefab);
             items.Add(itemInst);
             if (i>=1)
             {
